@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class ItemGlasses : Item
+{
+    protected override void OnPickUp()
+    {
+        // Raises an audio volume while carried and lowers it again on drop.
+        AudioManager.instance?.SetVolume2Animated(1);
+    }
+
+    protected override void OnDropDown()
+    {
+        AudioManager.instance?.SetVolume2Animated(0);
+    }
+}
