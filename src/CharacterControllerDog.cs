@@ -152,7 +152,7 @@ public class CharacterControllerDog : CharacterController
 
         if (velocity.magnitude > movementSpeed)
         {
-            velocity = velocity.normalized * movementRead;
+            velocity = velocity.normalized * movementSpeed;
         }
 
         return velocity;
