@@ -207,9 +207,9 @@ public class JobTests
         Play.Tap(KeyCode.Slash);
         Play.Hold(KeyCode.UpArrow, 3.2f);
         Play.Tap(KeyCode.Slash);
-        foreach (int item in new[] { 4, 3 })
+        foreach (int item in new[] { 4, 3, 2 })
         {
-            Assert.False(Scenes.endings[1].activeSelf);
+            Assert.Equal(item == 2, Scenes.endings[1].activeSelf);
             Play.Hold(KeyCode.LeftArrow, 3);
             Play.Hold(KeyCode.DownArrow, 1);
             Play.Tap(KeyCode.Slash);
@@ -217,7 +217,7 @@ public class JobTests
             Play.Tap(KeyCode.Slash);
             Play.At(Scenes.furniture[item - 2].transform.position.x, 3.5f, Scenes.items[item]);
         }
-        Assert.True(Scenes.endings[1].activeSelf);
+        Assert.All(Scenes.quests, quest => Assert.Equal(Color.green, quest.color));
         Assert.Contains("dogWinClip", Play.Clips());
 
         Play.Tap(KeyCode.Return);

@@ -53,14 +53,12 @@ namespace UnityEngine
     public class Mesh : Object
     {
         public Vector3[] vertices = new Vector3[0];
-        public int[] triangles = new int[0];
 
         public int vertexCount { get { return vertices.Length; } }
 
         public void Clear()
         {
             vertices = new Vector3[0];
-            triangles = new int[0];
         }
 
         public void SetVertices(List<Vector3> inVertices)
@@ -68,9 +66,9 @@ namespace UnityEngine
             vertices = inVertices.ToArray();
         }
 
+        /// <summary>Nothing is drawn, so the triangles are not kept.</summary>
         public void SetTriangles(int[] triangles, int submesh)
         {
-            this.triangles = triangles;
         }
     }
 

@@ -108,8 +108,7 @@ namespace UnityEngine
 
     public enum Space
     {
-        World,
-        Self
+        World
     }
 
     /// <summary>No parenting and no rotation: a position and a scale.</summary>
