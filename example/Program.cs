@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 Scenes.Register();
 SceneManager.LoadScene("Menu");
@@ -69,8 +70,10 @@ static void Show()
     Console.WriteLine($"dog {Scenes.dog.transform.position} {Scenes.dogAnimator.state}");
     Console.WriteLine("items " + string.Join(", ", Scenes.items.Where(item => item).Select(item => $"{item.ItemID} {item.transform.position}")));
     Console.WriteLine("cameras " + string.Join(", ", Scenes.cameras.Select(camera => camera.position)));
-    Console.WriteLine(FormattableString.Invariant($"boy notice \"{Scenes.boyNotice.text}\" alpha {Scenes.boyNotice.color.a:0.00}"));
-    Console.WriteLine(FormattableString.Invariant($"dog notice \"{Scenes.dogNotice.text}\" alpha {Scenes.dogNotice.color.a:0.00}"));
+    foreach ((string who, Text notice) in new[] { ("boy", Scenes.boyNotice), ("dog", Scenes.dogNotice) })
+    {
+        Console.WriteLine(FormattableString.Invariant($"{who} notice \"{notice.text.Replace("\n", "\\n")}\" alpha {notice.color.a:0.00}"));
+    }
     Console.WriteLine("quests " + string.Join(", ", Scenes.quests.Select(quest => $"{quest.text} {quest.color}")));
     for (int i = 0; i < 2; i++)
     {

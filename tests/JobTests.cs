@@ -166,6 +166,7 @@ public class JobTests
         Assert.StartsWith("Your movement speed has increased", Scenes.dogNotice.text);
         Play.Hold(KeyCode.LeftArrow, 1);
         Play.At(-0.5f, -0.5f, Scenes.dog);
+        Assert.Equal(0.653f, Scenes.dogNotice.color.a, 0.01f);
         Play.Wait(4);
         Assert.Contains("sprintEnd", Play.Clips());
         Play.Hold(KeyCode.LeftArrow, 1);
@@ -194,8 +195,8 @@ public class JobTests
         Assert.False(Scenes.endings[1].activeSelf);
         Assert.All(layers, source => Assert.False(source.isPlaying));
         Assert.Contains("boyWinClip", Play.Clips());
-        Play.Wait(1.48f);
-        Assert.Equal(0.5f, Scenes.endingGroups[0].alpha, 0.01f);
+        Play.Wait(0.98f);
+        Assert.Equal(0.34f, Scenes.endingGroups[0].alpha, 0.01f);
         Assert.Equal("Game", SceneManager.activeScene);
     }
 

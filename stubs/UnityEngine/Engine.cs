@@ -50,11 +50,14 @@ namespace UnityEngine
             Time.time = frame * Time.deltaTime;
             Input.NextFrame();
 
-            List<MonoBehaviour> woken = fresh.OrderBy(Order).ToList();
-            fresh.Clear();
-            behaviours = behaviours.Concat(woken).OrderBy(Order).ToList();
-            woken.ForEach(b => Send(b, "Awake"));
-            woken.ForEach(b => Send(b, "Start"));
+            if (fresh.Count > 0)
+            {
+                List<MonoBehaviour> woken = fresh.OrderBy(Order).ToList();
+                fresh.Clear();
+                behaviours = behaviours.Concat(woken).OrderBy(Order).ToList();
+                woken.ForEach(b => Send(b, "Awake"));
+                woken.ForEach(b => Send(b, "Start"));
+            }
 
             Each("Update");
             foreach (Routine routine in routines.Where(r => r.frame <= frame).ToList())
@@ -120,7 +123,7 @@ namespace UnityEngine
 
         static void Each(string message)
         {
-            foreach (MonoBehaviour behaviour in behaviours.ToList())
+            foreach (MonoBehaviour behaviour in behaviours)
             {
                 if (behaviour && behaviour.gameObject.activeSelf)
                 {
