@@ -86,10 +86,7 @@ namespace UnityEngine
             (Type, string) key = (target.GetType(), message);
             if (!messages.TryGetValue(key, out MethodInfo method))
             {
-                for (Type type = key.Item1; method == null && type != null; type = type.BaseType)
-                {
-                    method = type.GetMethod(message, Members, Type.EmptyTypes);
-                }
+                method = OnTypeOrBase(key.Item1, type => type.GetMethod(message, Members, Type.EmptyTypes));
                 messages[key] = method;
             }
             method?.Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null);
@@ -97,12 +94,18 @@ namespace UnityEngine
 
         internal static FieldInfo Field(Type type, string name)
         {
+            return OnTypeOrBase(type, declaring => declaring.GetField(name, Members));
+        }
+
+        /// <summary>The first member found on the type itself or, failing that, on its nearest base type.</summary>
+        static T OnTypeOrBase<T>(Type type, Func<Type, T> find) where T : class
+        {
             for (; type != null; type = type.BaseType)
             {
-                FieldInfo field = type.GetField(name, Members);
-                if (field != null)
+                T member = find(type);
+                if (member != null)
                 {
-                    return field;
+                    return member;
                 }
             }
             return null;
