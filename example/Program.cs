@@ -55,6 +55,9 @@ static void Show()
         Console.WriteLine("clips: " + string.Join(", ", sources.SelectMany(source => source.played)));
     }
     Array.ForEach(sources, source => source.played.Clear());
+    AudioSource[] playing = sources.Where(source => source.isPlaying).ToArray();
+    Console.WriteLine("playing " + (playing.Length == 0 ? "nothing"
+        : string.Join(", ", playing.Select(source => FormattableString.Invariant($"{source.clip} {source.volume:0.00}")))));
     if (SceneManager.activeScene == "Menu")
     {
         Console.WriteLine(FormattableString.Invariant($"title alpha {Scenes.title.alpha:0.00}"));
@@ -64,9 +67,10 @@ static void Show()
         }
         return;
     }
-    Mesh mesh = Scenes.lightMesh.mesh;
+    Vector3[] vertices = Scenes.lightMesh.mesh ? Scenes.lightMesh.mesh.vertices : new Vector3[0];
+    float reach = vertices.Select(vertex => vertex.magnitude).DefaultIfEmpty().Max();
     Console.WriteLine($"boy {Scenes.boy.transform.position} {Scenes.boyAnimator.state}, light "
-        + (Scenes.light.enabled ? $"{(mesh ? mesh.vertexCount : 0)} vertices" : "off"));
+        + (Scenes.light.enabled ? FormattableString.Invariant($"{vertices.Length} vertices, reach {reach:0.00}") : "off"));
     Console.WriteLine($"dog {Scenes.dog.transform.position} {Scenes.dogAnimator.state}");
     Console.WriteLine("items " + string.Join(", ", Scenes.items.Where(item => item).Select(item => $"{item.ItemID} {item.transform.position}")));
     Console.WriteLine("cameras " + string.Join(", ", Scenes.cameras.Select(camera => camera.position)));
