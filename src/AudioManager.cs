@@ -94,7 +94,7 @@ public class AudioManager : MonoBehaviour
 
     /// <summary>
     /// All three sources start together so the layers stay in sync; the extra layers start silent
-    /// and their targets are reset so Update does not fade them back in.
+    /// and their volumes and targets are reset so Update does not fade them back in.
     /// </summary>
     public void PlayCrossAudio(AudioClip clip0, AudioClip clip1, AudioClip clip2)
     {
@@ -110,6 +110,8 @@ public class AudioManager : MonoBehaviour
         sourceCrossPlay1.Play();
         sourceCrossPlay2.Play();
 
+        volume1 = 0.0f;
+        volume2 = 0.0f;
         targetVolume1 = 0.0f;
         targetVolume2 = 0.0f;
     }

@@ -33,12 +33,6 @@ public class CharacterControllerBoy : CharacterController
 
     protected override Vector2 ReadMovementInput()
     {
-        // While stunned no keys are read and the character stands still.
-        if (stunTimer > 0f)
-        {
-            return Vector2.zero;
-        }
-
         Vector2 ret = Vector2.zero;
 
         // up
@@ -88,6 +82,13 @@ public class CharacterControllerBoy : CharacterController
         }
 
 
+        // While stunned the keys are still recorded, so a key released meanwhile is forgotten, but
+        // the character stands still.
+        if (stunTimer > 0f)
+        {
+            return Vector2.zero;
+        }
+
         // Only the latest key counts, so opposite keys never cancel; each axis yields -1, 0 or 1.
         if (horitzontalInputHistory.Count > 0)
         {
@@ -135,7 +136,7 @@ public class CharacterControllerBoy : CharacterController
         // Ray length is half the box plus this frame's travel minus 0.01; width 1, speed 1, dt
         // 0.02 gives 0.51.
         rayCast1 = Physics2D.Raycast((Vector2)transform.position + new Vector2(0, collisionHeight / 2 - 0.01f), x_vel, (collisionWidth / 2) + Mathf.Abs(velocity.x) * Time.deltaTime - 0.01f, wallLayerMask);
-        rayCast2 = Physics2D.Raycast((Vector2)transform.position + new Vector2(0, 0), x_vel, (collisionHeight / 2) + Mathf.Abs(velocity.x) * Time.deltaTime - 0.01f, wallLayerMask);
+        rayCast2 = Physics2D.Raycast((Vector2)transform.position + new Vector2(0, 0), x_vel, (collisionWidth / 2) + Mathf.Abs(velocity.x) * Time.deltaTime - 0.01f, wallLayerMask);
         rayCast3 = Physics2D.Raycast((Vector2)transform.position + new Vector2(0, -collisionHeight / 2 + 0.01f), x_vel, (collisionWidth / 2) + Mathf.Abs(velocity.x) * Time.deltaTime - 0.01f, wallLayerMask);
 
         // Only the top edge hits, meaning a corner: nudge down 1 unit per second so the character
@@ -357,11 +358,11 @@ public class CharacterControllerBoy : CharacterController
         // The volume target is set every frame: 1 while a dog is within dogScanRange, 0 otherwise.
         if (scanDogWarning)
         {
-            AudioManager.instance.SetVolume1Animated(1f);
+            AudioManager.instance?.SetVolume1Animated(1f);
             return;
         }
 
-        AudioManager.instance.SetVolume1Animated(0f);
+        AudioManager.instance?.SetVolume1Animated(0f);
         return;
     }
 

@@ -115,8 +115,11 @@ public class FieldOfView : MonoBehaviour
             if (Hit.collider != null)
             {
                 // On a hit, refines the gap back to the previous ray so the wall edge is not cut
-                // across; for i = 0 this searches outside the cone.
-                findEdgeEndpoint(verts, StartAngle - (i - 1) * AngleBetweenRay, AngleBetweenRay);
+                // across; the first ray has no gap before it inside the cone.
+                if (i > 0)
+                {
+                    findEdgeEndpoint(verts, StartAngle - (i - 1) * AngleBetweenRay, AngleBetweenRay);
+                }
 
                 verts.Add((Vector3)(Hit.point - (Vector2)transform.position));
                 HitMemory = true;

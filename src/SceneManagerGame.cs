@@ -58,18 +58,28 @@ public class SceneManagerGame : MonoBehaviour
     /// </summary>
     void ending1()
     {
+        if (isEnded)
+        {
+            return;
+        }
+
         isEnded = true;
-        AudioManager.instance.StopCrossAudio();
-        AudioManager.instance.PlayOneShot(boyWinClip);
+        AudioManager.instance?.StopCrossAudio();
+        AudioManager.instance?.PlayOneShot(boyWinClip);
         boyWin.Toggle(true);
         boyWin.Play();
     }
 
     void ending2()
     {
+        if (isEnded)
+        {
+            return;
+        }
+
         isEnded = true;
-        AudioManager.instance.StopCrossAudio();
-        AudioManager.instance.PlayOneShot(dogWinClip);
+        AudioManager.instance?.StopCrossAudio();
+        AudioManager.instance?.PlayOneShot(dogWinClip);
         dogWin.Toggle(true);
         dogWin.Play();
     }

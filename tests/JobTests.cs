@@ -57,6 +57,16 @@ public class JobTests
         Assert.Equal(new[] { "baseClip", "visionClip", "itemClip" }, layers.Select(source => source.clip.name));
         Assert.All(layers, source => Assert.True(source.isPlaying));
         Assert.Equal(new[] { 1f, 0f, 0f }, layers.Select(source => source.volume));
+
+        // A second level after an ending starts the layers silent again.
+        Scenes.dog.transform.position = new Vector3(-4.5f, -2.5f, 0);
+        Play.Wait(0.6f);
+        Play.Tap(KeyCode.R);
+        Play.Tap(KeyCode.Return);
+        Play.Tap(KeyCode.Return);
+        Play.Tap(KeyCode.Return);
+        Engine.Step();
+        Assert.Equal(new[] { 1f, 0f, 0f }, layers.Select(source => source.volume));
     }
 
     [Fact]
@@ -109,6 +119,7 @@ public class JobTests
     {
         Play.Game();
         Play.Tap(KeyCode.E);
+        Assert.All(Scenes.lightMesh.mesh.vertices.Skip(1), vertex => Assert.InRange(System.MathF.Atan2(vertex.y, vertex.x) * Mathf.Rad2Deg, 59.99f, 120.01f));
         Play.Hold(KeyCode.D, 0.3f);
         Assert.True(Scenes.light.enabled);
         Vector3[] lit = Scenes.lightMesh.mesh.vertices;
@@ -198,6 +209,15 @@ public class JobTests
         Play.Wait(0.98f);
         Assert.Equal(0.34f, Scenes.endingGroups[0].alpha, 0.01f);
         Assert.Equal("Game", SceneManager.activeScene);
+
+        // The level started on its own, with no AudioManager kept from Menu, still ends.
+        AudioManager.instance = null;
+        Engine.Reset();
+        SceneManager.LoadScene("Game");
+        Engine.Step();
+        Scenes.dog.transform.position = new Vector3(-4.5f, -2.5f, 0);
+        Play.Tap(KeyCode.R);
+        Assert.True(Scenes.endings[0].activeSelf);
     }
 
     [Fact]

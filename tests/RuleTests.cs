@@ -138,17 +138,19 @@ public class RuleTests
     {
         Play.Game();
         Play.Hold(KeyCode.LeftArrow, 2);
+        Input.Press(KeyCode.W);
         Play.Tap(KeyCode.Period);
+        Input.Release(KeyCode.W);
         Play.Hold(KeyCode.D, 1);
         Play.Tap(KeyCode.E);
-        Play.At(-5.5f, -2.5f, Scenes.boy);
+        Play.At(-5.5f, -2.48f, Scenes.boy);
         Assert.False(Scenes.light.enabled);
 
         Play.Wait(2);
         Play.Tap(KeyCode.E);
         Assert.True(Scenes.light.enabled);
         Play.Hold(KeyCode.D, 0.5f);
-        Play.At(-5, -2.5f, Scenes.boy);
+        Play.At(-5, -2.48f, Scenes.boy);
     }
 
     [Fact]
