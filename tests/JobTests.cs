@@ -211,10 +211,7 @@ public class JobTests
         Assert.Equal("Game", SceneManager.activeScene);
 
         // The level started on its own, with no AudioManager kept from Menu, still ends.
-        AudioManager.instance = null;
-        Engine.Reset();
-        SceneManager.LoadScene("Game");
-        Engine.Step();
+        Play.Start("Game");
         Scenes.dog.transform.position = new Vector3(-4.5f, -2.5f, 0);
         Play.Tap(KeyCode.R);
         Assert.True(Scenes.endings[0].activeSelf);

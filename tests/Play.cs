@@ -12,11 +12,17 @@ static class Play
 {
     public static void Menu()
     {
+        Start("Menu");
+    }
+
+    /// <summary>Starts the game in that scene, with no manager kept from an earlier run.</summary>
+    public static void Start(string scene)
+    {
         AudioManager.instance = null;
         GameManager.instance = null;
         Engine.Reset();
         Scenes.Register();
-        SceneManager.LoadScene("Menu");
+        SceneManager.LoadScene(scene);
         Wait(0.04f);
     }
 
