@@ -164,10 +164,10 @@ public class CharacterControllerDog : CharacterController
         // only when the ray hits nothing.
         if(hit.collider != null)
         {
-            Furniture temp = hit.rigidbody.GetComponent<Furniture>();
-            if (temp != null)
+            Furniture furniture = hit.rigidbody.GetComponent<Furniture>();
+            if (furniture != null)
             {
-                scannedFurniture = temp;
+                scannedFurniture = furniture;
             }
         }
         else
@@ -283,7 +283,7 @@ public class CharacterControllerDog : CharacterController
     {
         AudioManager.instance?.PlayOneShot(sprintStart);
         panelDog.ShowTextAnimated("Your movement speed has increased \n for a short period time");
-        float temp = movementSpeed;
+        float normalSpeed = movementSpeed;
         movementSpeed = sprintMovmentSpeed;
         isSprint = true;
         // The cooldown starts when the sprint starts. With a length of 5 and a cooldown of 10, the
@@ -292,7 +292,7 @@ public class CharacterControllerDog : CharacterController
         yield return new WaitForSeconds(sprintLength);
         AudioManager.instance?.PlayOneShot(sprintEnd);
         // Any other change to movementSpeed made during the sprint is overwritten here.
-        movementSpeed = temp;
+        movementSpeed = normalSpeed;
         isSprint = false;
     }
     private void Bark()
@@ -308,10 +308,10 @@ public class CharacterControllerDog : CharacterController
         {
             if (barkTarget.attachedRigidbody.tag.Equals("Boy"))
             {
-                CharacterControllerBoy temp = barkTarget.attachedRigidbody.gameObject.GetComponent<CharacterControllerBoy>();
-                if (temp != null)
+                CharacterControllerBoy boy = barkTarget.attachedRigidbody.gameObject.GetComponent<CharacterControllerBoy>();
+                if (boy != null)
                 {
-                    temp.Stun();
+                    boy.Stun();
                     continue;
                 }
                 Debug.Log("The World!");

@@ -184,54 +184,54 @@ public class FieldOfView : MonoBehaviour
 
         float anglePerMidRays = angleBetweenRays / ( EdgeIteration + 1);
 
-        float AngleMirror = startAngle;
-        Vector3 EndpointMirror = transform.position + (Vector3)Global.DegreeToVector(AngleMirror) * radius;
-        RaycastHit2D MirrorHit = Physics2D.Raycast(transform.position, EndpointMirror - transform.position, radius, blockingLayerMask);
+        float MidAngle = startAngle;
+        Vector3 MidEndpoint = transform.position + (Vector3)Global.DegreeToVector(MidAngle) * radius;
+        RaycastHit2D MidHit = Physics2D.Raycast(transform.position, MidEndpoint - transform.position, radius, blockingLayerMask);
 
 
-        bool MirrorIsHit = (MirrorHit.collider == null ? false : true);
-        Vector3 MirrorVec = EndpointMirror;
+        bool MidIsHit = (MidHit.collider == null ? false : true);
+        Vector3 PreviousEndpoint = MidEndpoint;
 
         for (int i = 1; i <=  EdgeIteration; i++)
         {
           
-            AngleMirror = startAngle - i * anglePerMidRays;
-            EndpointMirror = transform.position + (Vector3)Global.DegreeToVector(AngleMirror) * radius;
+            MidAngle = startAngle - i * anglePerMidRays;
+            MidEndpoint = transform.position + (Vector3)Global.DegreeToVector(MidAngle) * radius;
 
-            MirrorHit = Physics2D.Raycast(transform.position, EndpointMirror - transform.position, radius, blockingLayerMask);
-            if (MirrorHit.collider != null)
+            MidHit = Physics2D.Raycast(transform.position, MidEndpoint - transform.position, radius, blockingLayerMask);
+            if (MidHit.collider != null)
             {//hit
 
-                if (!MirrorIsHit)
+                if (!MidIsHit)
                 {
                     // Entering a wall: adds the full-radius point first so the fan drops in to the
                     // wall.
-                    verts.Add(EndpointMirror - transform.position);
+                    verts.Add(MidEndpoint - transform.position);
                 }
-                verts.Add((Vector3)MirrorHit.point - transform.position);
-                MirrorIsHit = true;
+                verts.Add((Vector3)MidHit.point - transform.position);
+                MidIsHit = true;
 
-                if (drawGizmos) Debug.DrawLine(transform.position, (Vector3)MirrorHit.point, Color.red);
+                if (drawGizmos) Debug.DrawLine(transform.position, (Vector3)MidHit.point, Color.red);
 
             }
             else
             {
-                if (MirrorIsHit)
+                if (MidIsHit)
                 {
                     // Leaving a wall: repeats the previous full-radius point so the fan steps back
                     // out.
-                    verts.Add(MirrorVec - transform.position);
+                    verts.Add(PreviousEndpoint - transform.position);
                 }
-                verts.Add(EndpointMirror - transform.position);
-                MirrorIsHit = false;
+                verts.Add(MidEndpoint - transform.position);
+                MidIsHit = false;
 
-                if (drawGizmos) Debug.DrawLine(transform.position, EndpointMirror, Color.red);
+                if (drawGizmos) Debug.DrawLine(transform.position, MidEndpoint, Color.red);
 
             }
 
 
             // Remembers this ray's endpoint for the next hit/miss change.
-            MirrorVec = EndpointMirror;
+            PreviousEndpoint = MidEndpoint;
         }
 
 

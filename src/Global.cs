@@ -76,25 +76,25 @@ public static class Global
         if (hits.Length == 0) return -1;
 
 
-        List<RaycastHit2D> ValidateHits = new List<RaycastHit2D>();
+        List<RaycastHit2D> validHits = new List<RaycastHit2D>();
 
         for (int i = 0; i < hits.Length; i++)
         {
             if(hits[i].collider != null)
             {
-                ValidateHits.Add(hits[i]);
+                validHits.Add(hits[i]);
             }
         }
 
-        if(ValidateHits.Count == 0) return -1;
+        if(validHits.Count == 0) return -1;
 
-        ValidateHits.Sort( (a,b) => {
+        validHits.Sort( (a,b) => {
         if (a.distance < b.distance) return -1;
         if (a.distance == b.distance) return 0;
         else return 1;
         });
 
-        return ValidateHits[0].distance;
+        return validHits[0].distance;
     }
 
 
