@@ -136,7 +136,7 @@ public class CharacterControllerBoy : CharacterController
         // Ray length is half the box plus this frame's travel minus 0.01; width 1, speed 1, dt
         // 0.02 gives 0.51.
         rayCast1 = Physics2D.Raycast((Vector2)transform.position + new Vector2(0, collisionHeight / 2 - 0.01f), x_vel, (collisionWidth / 2) + Mathf.Abs(velocity.x) * Time.deltaTime - 0.01f, wallLayerMask);
-        rayCast2 = Physics2D.Raycast((Vector2)transform.position + new Vector2(0, 0), x_vel, (collisionWidth / 2) + Mathf.Abs(velocity.x) * Time.deltaTime - 0.01f, wallLayerMask);
+        rayCast2 = Physics2D.Raycast(transform.position, x_vel, (collisionWidth / 2) + Mathf.Abs(velocity.x) * Time.deltaTime - 0.01f, wallLayerMask);
         rayCast3 = Physics2D.Raycast((Vector2)transform.position + new Vector2(0, -collisionHeight / 2 + 0.01f), x_vel, (collisionWidth / 2) + Mathf.Abs(velocity.x) * Time.deltaTime - 0.01f, wallLayerMask);
 
         // Only the top edge hits, meaning a corner: nudge down 1 unit per second so the character
@@ -154,7 +154,7 @@ public class CharacterControllerBoy : CharacterController
         // direction.
         Vector2 y_vel = new Vector2(0, velocity.y);
         rayCast_x1 = Physics2D.Raycast((Vector2)transform.position + new Vector2(-collisionWidth / 2 + 0.01f, 0), y_vel, (collisionHeight / 2) + Mathf.Abs(velocity.y) * Time.deltaTime - 0.01f, wallLayerMask);
-        rayCast_x2 = Physics2D.Raycast((Vector2)transform.position + new Vector2(0, 0), y_vel, (collisionHeight / 2) + Mathf.Abs(velocity.y) * Time.deltaTime - 0.01f, wallLayerMask);
+        rayCast_x2 = Physics2D.Raycast(transform.position, y_vel, (collisionHeight / 2) + Mathf.Abs(velocity.y) * Time.deltaTime - 0.01f, wallLayerMask);
         rayCast_x3 = Physics2D.Raycast((Vector2)transform.position + new Vector2(collisionWidth / 2 - 0.01f, 0), y_vel, (collisionHeight / 2) + Mathf.Abs(velocity.y) * Time.deltaTime - 0.01f, wallLayerMask);
 
         // Same corner slide for vertical motion: only the left edge hits, so nudge right.
@@ -231,8 +231,8 @@ public class CharacterControllerBoy : CharacterController
         {
             animator1.Play("Boy Run Left");
             animator2.Play("Boy Run Left");
-            spriteBoy.transform.localScale = new Vector3(1, 1, 1);
-            spriteDog.transform.localScale = new Vector3(1, 1, 1);
+            spriteBoy.transform.localScale = Vector3.one;
+            spriteDog.transform.localScale = Vector3.one;
         }
         else if (velocity.x > 0)
         {

@@ -107,7 +107,7 @@ public class CharacterControllerDog : CharacterController
         float YDistance = 0;
 
         RaycastHit2D TopX = Physics2D.Raycast(transform.position + new Vector3(0, collisionHeight / 2 - 0.01f, 0), new Vector2(velocity.x, 0), collisionWidth / 2f + Mathf.Abs(velocity.x) * Time.deltaTime - 0.01f, wallLayerMask);
-        RaycastHit2D MidX = Physics2D.Raycast(transform.position + new Vector3(0, 0, 0), new Vector2(velocity.x, 0), collisionWidth / 2f + Mathf.Abs(velocity.x) * Time.deltaTime - 0.01f, wallLayerMask);
+        RaycastHit2D MidX = Physics2D.Raycast(transform.position, new Vector2(velocity.x, 0), collisionWidth / 2f + Mathf.Abs(velocity.x) * Time.deltaTime - 0.01f, wallLayerMask);
         RaycastHit2D BotX = Physics2D.Raycast(transform.position + new Vector3(0, -collisionHeight / 2 + 0.01f, 0), new Vector2(velocity.x, 0), collisionWidth / 2f + Mathf.Abs(velocity.x) * Time.deltaTime - 0.01f, wallLayerMask);
 
         // Only the top ray is blocked, so the dog is pushed down by one unit to slide around the
@@ -123,7 +123,7 @@ public class CharacterControllerDog : CharacterController
 
         // BlockY
         RaycastHit2D LeftY = Physics2D.Raycast(transform.position + new Vector3(-collisionWidth / 2 + 0.01f, 0, 0), new Vector2(0, velocity.y), collisionHeight / 2f + Mathf.Abs(velocity.y) * Time.deltaTime - 0.01f, wallLayerMask);
-        RaycastHit2D MidY = Physics2D.Raycast(transform.position + new Vector3(0, 0, 0), new Vector2(0, velocity.y), collisionHeight / 2f + Mathf.Abs(velocity.y) * Time.deltaTime - 0.01f, wallLayerMask);
+        RaycastHit2D MidY = Physics2D.Raycast(transform.position, new Vector2(0, velocity.y), collisionHeight / 2f + Mathf.Abs(velocity.y) * Time.deltaTime - 0.01f, wallLayerMask);
         RaycastHit2D RightY = Physics2D.Raycast(transform.position + new Vector3(collisionWidth / 2 - 0.01f, 0, 0), new Vector2(0, velocity.y), collisionHeight / 2f + Mathf.Abs(velocity.y) * Time.deltaTime - 0.01f, wallLayerMask);
 
         if (LeftY.collider != null && MidY.collider == null && RightY.collider == null)

@@ -105,7 +105,7 @@ public class FieldOfView : MonoBehaviour
             {
                 if (Hit.collider != null)
                 {
-                    Debug.DrawLine(transform.position, (Vector3)Hit.point, Color.green);
+                    Debug.DrawLine(transform.position, Hit.point, Color.green);
                 }
                 else
                 {
@@ -121,7 +121,7 @@ public class FieldOfView : MonoBehaviour
                     findEdgeEndpoint(verts, StartAngle - (i - 1) * AngleBetweenRay, AngleBetweenRay);
                 }
 
-                verts.Add((Vector3)(Hit.point - (Vector2)transform.position));
+                verts.Add(Hit.point - (Vector2)transform.position);
                 HitMemory = true;
             }
             else
@@ -211,7 +211,7 @@ public class FieldOfView : MonoBehaviour
                 verts.Add((Vector3)MidHit.point - transform.position);
                 MidIsHit = true;
 
-                if (drawGizmos) Debug.DrawLine(transform.position, (Vector3)MidHit.point, Color.red);
+                if (drawGizmos) Debug.DrawLine(transform.position, MidHit.point, Color.red);
 
             }
             else
@@ -248,14 +248,13 @@ public class FieldOfView : MonoBehaviour
         int[] indexes = new int[(verts.Count - 2) * 3];
         for (int i = 0; i < indexes.Length; i++)
         {
-            // Triangle k is (0, k+1, k+2); integer division already floors, so CeilToInt changes
-            // nothing.
+            // Triangle k is (0, k+1, k+2).
             if (i % 3 == 0)
                 indexes[i] = 0;
             if (i % 3 == 1)
-                indexes[i] = 1 + Mathf.CeilToInt(i / 3);
+                indexes[i] = 1 + i / 3;
             if (i % 3 == 2)
-                indexes[i] = 2 + Mathf.CeilToInt(i / 3);
+                indexes[i] = 2 + i / 3;
         }
 
         mesh.SetVertices(verts);

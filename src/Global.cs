@@ -49,19 +49,17 @@ public static class Global
     /// </summary>
     public static float NormaliseAngle(float angle)
     {
-        float angleMemory = angle;
-
-        while(angleMemory > 180)
+        while(angle > 180)
         {
-            angleMemory -= 360;
+            angle -= 360;
         }
 
-        while (angleMemory < -180)
+        while (angle < -180)
         {
-            angleMemory += 360;
+            angle += 360;
         }
 
-        return angleMemory;
+        return angle;
 
 
     }
@@ -107,8 +105,7 @@ public static class Global
 
     public static Color SetAlpha(Color c, float a)
     {
-        Color col = c;
-        col.a = a;
-        return col;
+        c.a = a;
+        return c;
     }
 }

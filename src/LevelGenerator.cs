@@ -16,7 +16,7 @@ public class LevelGenerator : MonoBehaviour
     [SerializeField] [Range(5, 30)] int halfWidth = 5;
     [SerializeField] [Range(5, 30)] int halfHeight = 5;
 
-    Vector3 Offset = new Vector3(0, 0, 0);
+    Vector3 Offset = Vector3.zero;
     
     private void OnValidate()
     {
