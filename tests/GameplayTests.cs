@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>One test for each job of ../shared/jobs.md, in its order.</summary>
-public class JobTests
+/// <summary>One test for each thing the game does, from the menu's intro to its helpers.</summary>
+public class GameplayTests
 {
     [Fact]
     public void MenuIntroFadesTheTitleTypesTheDialogAndLoadsTheGame()
